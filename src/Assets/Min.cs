@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+public class Min : MonoBehaviour
+{
+	public GameObject PrefabBomGachXi;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	private void OnTriggerEnter2D(Collider2D other)
+	{
+		if (other.gameObject.tag == "gachxi")
+		{
+			SoundManager.instance.Phagach.Play();
+			UnityEngine.Object.Destroy(other.gameObject);
+			GameObject BomGach = UnityEngine.Object.Instantiate(this.PrefabBomGachXi, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+			UnityEngine.Object.Destroy(BomGach, 0.5f);
+		}
+	}
+}
