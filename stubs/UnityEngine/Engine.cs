@@ -50,7 +50,7 @@ namespace UnityEngine
                     Send(i.owner, i.method);
                 }
             foreach (var d in destroys.ToList().Where(d => d.at <= now + 1e-5)) { destroys.Remove(d); DestroyNow(d.obj); }
-            if (sceneToLoad != null) LoadNow();
+            if (sceneToLoad != null) Open(sceneToLoad);
             Input.EndFrame();
         }
 
@@ -135,9 +135,9 @@ namespace UnityEngine
 
         internal static void LoadScene(string name) => sceneToLoad = name;
 
-        static void LoadNow()
+        // Ends the scene and has the host build the named one.
+        public static void Open(string name)
         {
-            string name = sceneToLoad;
             Clear();
             SceneManagement.SceneManager.active = name;
             SceneManagement.SceneManager.loader?.Invoke(name);

@@ -1,0 +1,85 @@
+using UnityEngine;
+using Xunit;
+using static Tests.Play;
+
+namespace Tests
+{
+    public class PlayerTests
+    {
+        static ControlPlayer Player => Find<ControlPlayer>();
+        static Animator Anim => Player.transform.GetChild(0).GetComponent<Animator>();
+
+        [Fact]
+        public void WalksWithTheKeysAndTheTouchButtonsUntilAWall()
+        {
+            Level("1", "............", "..P......#..", "############");
+            Run("wait 10");
+            float x = Player.transform.position.x;
+            Run("hold D 20");
+            Assert.InRange(Player.transform.position.x - x, 1.1f, 1.3f);
+            Assert.Equal(0f, Player.transform.rotation.eulerAngles.y, 1);
+            Assert.False(Anim.GetBool("isrun"));
+            Assert.Equal(0f, Player.GetComponent<Rigidbody2D>().velocity.x);
+
+            Run("hold LeftArrow 5");
+            Assert.Equal(180f, Player.transform.rotation.eulerAngles.y, 1);
+
+            Run("call ControlPlayer CheckMove 2", "wait 120");
+            Assert.True(Anim.GetBool("isrun"));
+            Assert.False(Player.hitmove);
+            float wall = Player.transform.position.x;
+            Run("wait 20");
+            Assert.Equal(wall, Player.transform.position.x, 2);
+            Run("call ControlPlayer CheckMove 1", "wait 10", "call ControlPlayer CheckMove 3", "wait 1");
+            Assert.False(Anim.GetBool("isrun"));
+            Assert.True(Player.transform.position.x < wall - 0.4f);
+        }
+
+        [Fact]
+        public void JumpsAndLandsOnlyFromTheGround()
+        {
+            Level("1", ".........", ".........", "..P......", "#####....", ".........", ".........", ".........", "#########");
+            Run("wait 10", "show");
+            float y = Player.transform.position.y;
+            Run("call ControlPlayer Jump true", "wait 5");
+            Assert.True(Player.transform.position.y > y + 0.3f);
+            Assert.True(Anim.GetBool("isjumb"));
+            Assert.Contains("Jumb", Run("show"));
+            Run("wait 40");
+            Assert.False(Anim.GetBool("isjumb"));
+            Assert.True(Player.grounded);
+            Assert.Equal(y, Player.transform.position.y, 2);
+
+            // Off the ledge: the jump button does nothing in the air, Space still jumps.
+            Run("call ControlPlayer CheckMove 2");
+            while (Player.transform.position.y > y - 0.3f) Run("wait 1");
+            Assert.False(Player.isstopjubm);
+            float falling = Player.GetComponent<Rigidbody2D>().velocity.y;
+            Run("call ControlPlayer Jump true", "wait 1");
+            Assert.True(Player.GetComponent<Rigidbody2D>().velocity.y < falling);
+            Assert.Equal(10f, Player.GetComponent<Rigidbody2D>().gravityScale);
+            float air = Player.transform.position.y;
+            Run("hold Space 3");
+            Assert.True(Player.transform.position.y > air + 0.3f);
+        }
+
+        [Fact]
+        public void AFallFasterThan41KnocksThePlayerDownForFiveSeconds()
+        {
+            var rows = new System.Collections.Generic.List<string> { "1", "..P.." };
+            for (int i = 0; i < 14; i++) rows.Add(".....");
+            rows.Add("#####");
+            Level(rows.ToArray());
+            Run("wait 60");
+            Assert.True(Anim.GetBool("isnga"));
+            Assert.False(Player.isstop);
+            float x = Player.transform.position.x;
+            Run("hold D 20");
+            Assert.Equal(x, Player.transform.position.x, 2);
+            Run("wait 250");
+            Assert.False(Anim.GetBool("isnga"));
+            Run("hold D 20");
+            Assert.True(Player.transform.position.x > x + 0.5f);
+        }
+    }
+}
