@@ -81,5 +81,91 @@ namespace Tests
             Run("hold D 20");
             Assert.True(Player.transform.position.x > x + 0.5f);
         }
+    
+        [Fact]
+        public void WrapsPastTheEdgeToTheOtherSide()
+        {
+            Level("1", "......", "....P.", "######");
+            Run("call ControlPlayer CheckMove 2", "wait 40");
+            Assert.True(Player.transform.position.x < 0);
+            Assert.True(Player.transform.position.x > Soman.instance.xtrai);
+        }
+
+        [Fact]
+        public void TheDoorWinsOnlyWhenEveryGemIsTaken()
+        {
+            Level("2", "........", ".DP.G...", "########");
+            Assert.Equal(1, Player.Sobaothanh);
+            Run("hold A 30");
+            Assert.True(Player.isstop);
+            Assert.False(Find<ManagerWPO>().PanelWingame.activeSelf);
+            Assert.DoesNotContain("GameClear", Run("show"));
+
+            Run("hold D 60");
+            Assert.Equal(0, Player.Sobaothanh);
+            Assert.Contains("sounds: Anda", Run("show"));
+            Run("hold A 60");
+            Assert.False(Player.isstop);
+            Assert.Contains("iswin", GameObject().GetComponent<Animator>().triggers);
+            Assert.False(Find<SoundManager>().mfxbackgroud.isPlaying);
+            Assert.Equal(1f, PlayerPrefs.GetFloat("rate"));
+            Assert.True(Find<RatePannelScript>() != null);
+            Run("wait 170");
+            string screen = Run("show");
+            Assert.Contains("GameClear", screen);
+            Assert.Contains("panels: PanelWingame RatePanel", screen);
+            Assert.Contains("tick=2 levelsave=1", screen);
+            Assert.Null(Find<ControlPlayer>());
+        }
+
+        static GameObject GameObject() => Engine.objects.Find(o => o.name == "Door");
+
+        [Fact]
+        public void MinesArePickedUpAndDroppedAndBreakTheBrickUnder()
+        {
+            Level("1", "........", ".P.m....", "###r####");
+            Run("call ControlPlayer Datmin", "wait 60");
+            Assert.DoesNotContain("*", Run("show"));
+            Run("hold D 32");
+            Assert.Equal(1, Player.min);
+            Assert.Contains("mines 1", Run("show"));
+            Run("call ControlPlayer Datmin", "wait 1");
+            Assert.Equal(0, Player.min);
+            Assert.Contains("*", Run("show"));
+            Run("wait 50");
+            string screen = Run("show");
+            Assert.Contains("Phagach", screen);
+            Assert.Contains("###~####", screen);
+            Run("wait 30");
+            Assert.Contains("###.####", Run("show"));
+        }
+
+        [Fact]
+        public void SpikesKillThePlayerAndTheGameOverPanelShows()
+        {
+            Level("1", "........", "..P.^...", "########");
+            Run("hold D 30");
+            Assert.False(Player.isstop);
+            Assert.Contains("die", Anim.triggers);
+            Assert.False(Player.GetComponent<CircleCollider2D>().enabled);
+            Run("wait 300");
+            string screen = Run("show");
+            Assert.Contains("Gameover", screen);
+            Assert.Contains("panels: PanelGameOver", screen);
+            Assert.Null(Find<ControlPlayer>());
+        }
+
+        [Fact]
+        public void RammingShowsTheRamBoxOnceEvery04Seconds()
+        {
+            Level("1", "........", "..P.....", "########");
+            Run("wait 10", "call ControlPlayer Huc", "wait 5", "call ControlPlayer Huc");
+            Assert.Single(Anim.triggers, "huc");
+            Assert.True(Player.transform.GetChild(1).gameObject.activeSelf);
+            Run("wait 20", "call ControlPlayer Huc");
+            Assert.Equal(2, Anim.triggers.FindAll(t => t == "huc").Count);
+            Run("call ControlPlayer UpHuc");
+            Assert.False(Player.transform.GetChild(1).gameObject.activeSelf);
+        }
     }
 }
