@@ -19,7 +19,7 @@ namespace Example
         public const float Cell = 0.96f;
         // The product's identifier, which Android gives as the package name.
         public const string Identifier = "com.soman.platformer";
-        const string Movers = "Pekb1234O<>o()fm";
+        const string Movers = "Pekb1234O<>o)fm";
 
         static string folder;
         static int width, height, gems;
@@ -133,7 +133,7 @@ namespace Example
                 case 'b': Dropper(p); break;
                 case '1': case '2': case '3': case '4': Bat(c - '0', p); break;
                 case 'O': case '<': case '>': Stone(p, c); break;
-                case 'o': case '(': case ')': RollingStone(p, c); break;
+                case 'o': case ')': RollingStone(p, c); break;
                 case 'f': FallingRock(p); break;
             }
             return null;
@@ -305,7 +305,7 @@ namespace Example
             stone.islientucsangphai = c == '>';
         }
 
-        // '(' and ')' are rolling stones set rolling left and right.
+        // ')' is a rolling stone set rolling right (DaLan.Start clears islientuc, the roll to the left).
         static void RollingStone(Vector3 p, char c)
         {
             GameObject o = Make("RollingStone", "dalan", "da", x: p.x, y: p.y, glyph: 'o');
@@ -319,7 +319,6 @@ namespace Example
             stone.point4 = Point(o, -0.3f, -0.5f, "point4");
             stone.pointdie = Point(o, 0, -0.5f, "pointdie");
             stone.Node = Effect("Node", ',');
-            stone.islientuc = c == '(';
             stone.islientucsangphai = c == ')';
         }
 
@@ -339,7 +338,7 @@ namespace Example
 
         static void Reveal(Vector3 p)
         {
-            GameObject o = Tile("Reveal", 'h', "Untagged", "Default", p, true);
+            GameObject o = Box(Make("Reveal", x: p.x, y: p.y, glyph: 'h'), 0.5f, 0.5f, true); // only a stone in the cell
             Box(Make("Revealed", parent: o.transform, glyph: 'H'), Cell, Cell, false);
             o.AddComponent<hya>();
         }

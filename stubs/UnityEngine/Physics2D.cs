@@ -174,7 +174,7 @@ namespace UnityEngine
         // Pushes the dynamic side(s) out along the axis on which they came in, and stops their motion into the other.
         static void Separate(Collider2D a, Rigidbody2D ba, Collider2D c, Rigidbody2D bc)
         {
-            if (Overlap(a, c, out float dx, out float dy) <= 0) return;
+            if (Overlap(a, c, out float dx, out float dy) <= 1e-3f) return; // touching, or a seam
             a.Bounds(out Vector2 amin, out Vector2 amax);
             c.Bounds(out Vector2 cmin, out Vector2 cmax);
             Vector2 back = Moved(bc) - Moved(ba);
