@@ -94,7 +94,7 @@ namespace Tests
         [Fact]
         public void TheDoorWinsOnlyWhenEveryGemIsTaken()
         {
-            Level("2", "........", ".DP.G...", "########");
+            Level("2", "...e....", "..####..", "........", ".DP.G...", "########");
             Assert.Equal(1, Player.Sobaothanh);
             Run("hold A 30");
             Assert.True(Player.isstop);
@@ -108,6 +108,7 @@ namespace Tests
             Assert.False(Player.isstop);
             Assert.Contains("iswin", GameObject().GetComponent<Animator>().triggers);
             Assert.False(Find<SoundManager>().mfxbackgroud.isPlaying);
+            Assert.Null(Find<MoveEmnemy1>());
             Assert.Equal(1f, PlayerPrefs.GetFloat("rate"));
             Assert.True(Find<RatePannelScript>() != null);
             Run("wait 170");
