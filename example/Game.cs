@@ -282,13 +282,19 @@ namespace Example
             return o;
         }
 
+        // A stone of layer da: a solid circle filling the cell, and a trigger box to feel what touches it.
+        static GameObject StoneBody(string name, string tag, char glyph, Vector3 p)
+        {
+            GameObject o = Make(name, tag, "da", x: p.x, y: p.y, glyph: glyph);
+            Body(o, true, 1);
+            Circle(o, Cell / 2);
+            return Box(o, Cell, Cell, true);
+        }
+
         // '<' and '>' are stones set sliding left and right.
         static void Stone(Vector3 p, char c)
         {
-            GameObject o = Make("Stone", "datest", "da", x: p.x, y: p.y, glyph: 'O');
-            Body(o, true, 1);
-            Circle(o, Cell / 2);
-            Box(o, Cell, Cell, true);
+            GameObject o = StoneBody("Stone", "datest", 'O', p);
             Datest stone = o.AddComponent<Datest>();
             stone.pointtrai = Point(o, -0.3f, -0.5f, "pointtrai");
             stone.pointphai = Point(o, 0.3f, -0.5f, "pointphai");
@@ -308,10 +314,7 @@ namespace Example
         // ')' is a rolling stone set rolling right (DaLan.Start clears islientuc, the roll to the left).
         static void RollingStone(Vector3 p, char c)
         {
-            GameObject o = Make("RollingStone", "dalan", "da", x: p.x, y: p.y, glyph: 'o');
-            Body(o, true, 1);
-            Circle(o, Cell / 2);
-            Box(o, Cell, Cell, true);
+            GameObject o = StoneBody("RollingStone", "dalan", 'o', p);
             DaLan stone = o.AddComponent<DaLan>();
             stone.point = Point(o, 0.5f, 0);
             stone.point2 = Point(o, -0.5f, 0, "point2");

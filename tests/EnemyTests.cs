@@ -104,6 +104,17 @@ namespace Tests
             Assert.False(Player.isstop);
         }
 
+        [Theory]
+        [InlineData('k', "Thrower")]
+        [InlineData('b', "Dropper")]
+        public void TouchingAThrowerOrADropperKillsThePlayerAndIt(char enemy, string name)
+        {
+            Level("1", "..........", ".." + enemy + ".P.....", "##########");
+            Run("wait 40");
+            Assert.False(Player.isstop);
+            Assert.Null(Engine.objects.Find(o => o.name == name));
+        }
+
         [Fact]
         public void KillZonesRemoveEnemiesAndKillThePlayer()
         {

@@ -17,12 +17,12 @@ namespace Tests
             float x = Player.transform.position.x;
             Run("hold D 20");
             Assert.InRange(Player.transform.position.x - x, 1.1f, 1.3f);
-            Assert.Equal(0f, Player.transform.rotation.eulerAngles.y, 1);
+            Assert.Equal(1f, Player.transform.TransformDirection(Vector2.right).x, 3);
             Assert.False(Anim.GetBool("isrun"));
             Assert.Equal(0f, Player.GetComponent<Rigidbody2D>().velocity.x);
 
             Run("hold LeftArrow 5");
-            Assert.Equal(180f, Player.transform.rotation.eulerAngles.y, 1);
+            Assert.Equal(-1f, Player.transform.TransformDirection(Vector2.right).x, 3);
 
             Run("call ControlPlayer CheckMove 2", "wait 120");
             Assert.True(Anim.GetBool("isrun"));

@@ -183,7 +183,6 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time => (float)Engine.now;
     }
 
     public enum KeyCode { Space, Escape, A, D, LeftArrow, RightArrow }

@@ -49,16 +49,6 @@ namespace UnityEngine
         }
 
         public Quaternion inverse => new Quaternion(-x, -y, -z, w);
-        public Vector3 eulerAngles => Degrees();
-
-        Vector3 Degrees()
-        {
-            float sinX = Math.Clamp(2 * (w * x - y * z), -1, 1);
-            double ex = Math.Asin(sinX), ey = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
-            double ez = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-            Func<double, float> deg = r => (float)((r * 180 / Math.PI + 360) % 360);
-            return new Vector3(deg(ex), deg(ey), deg(ez));
-        }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

@@ -131,7 +131,6 @@ namespace UnityEngine
 
         public Vector3 localScale = Vector3.one;
         public Vector3 localPosition { get => local; set => local = value; }
-        public int childCount => children.Count;
 
         public Transform parent
         {

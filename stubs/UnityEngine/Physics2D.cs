@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1f;
         public bool isKinematic;
-        public float mass = 1f;
         internal Vector2 force;
         internal Vector3 before;
 
@@ -71,13 +70,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
@@ -117,7 +114,7 @@ namespace UnityEngine
                 c.Bounds(out Vector2 min, out Vector2 max);
                 float t0 = 0, t1 = distance;
                 if (!Slab(origin.x, d.x, min.x, max.x, ref t0, ref t1) || !Slab(origin.y, d.y, min.y, max.y, ref t0, ref t1)) continue;
-                if (t0 < best.distance) best = new RaycastHit2D { collider = c, distance = t0, point = origin + d * t0 };
+                if (t0 < best.distance) best = new RaycastHit2D { collider = c, distance = t0 };
             }
             return best;
         }
@@ -137,7 +134,7 @@ namespace UnityEngine
             foreach (Rigidbody2D b in Engine.Live<Rigidbody2D>())
             {
                 b.before = b.transform.position;
-                if (b.dynamic) b.velocity += (gravity * b.gravityScale + b.force * (1 / b.mass)) * dt;
+                if (b.dynamic) b.velocity += (gravity * b.gravityScale + b.force) * dt;
                 b.force = new Vector2(0, 0);
                 if (b.velocity.x != 0 || b.velocity.y != 0) b.transform.position += (Vector3)(b.velocity * dt);
             }
@@ -207,8 +204,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.SendAll(pair.a.gameObject, "OnCollision" + phase, new Collision2D { gameObject = pair.c.gameObject, collider = pair.c });
-                Engine.SendAll(pair.c.gameObject, "OnCollision" + phase, new Collision2D { gameObject = pair.a.gameObject, collider = pair.a });
+                Engine.SendAll(pair.a.gameObject, "OnCollision" + phase, new Collision2D { gameObject = pair.c.gameObject });
+                Engine.SendAll(pair.c.gameObject, "OnCollision" + phase, new Collision2D { gameObject = pair.a.gameObject });
             }
         }
     }
