@@ -139,17 +139,18 @@ namespace UnityEngine
                 if (b.velocity.x != 0 || b.velocity.y != 0) b.transform.position += (Vector3)(b.velocity * dt);
             }
             List<Collider2D> colliders = Engine.Live<Collider2D>();
+            List<Rigidbody2D> bodies = colliders.Select(c => c.attachedRigidbody).ToList();
             var touching = new Dictionary<(GameObject, GameObject, bool), (Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], c = colliders[j];
-                    Rigidbody2D ba = a.attachedRigidbody, bc = c.attachedRigidbody;
+                    Rigidbody2D ba = bodies[i], bc = bodies[j];
                     if (ReferenceEquals(ba, bc)) continue;
                     bool trigger = a.isTrigger || c.isTrigger, solid = (ba?.dynamic ?? false) || (bc?.dynamic ?? false);
                     if (!trigger && !solid) continue;
                     if (!trigger) Separate(a, ba, c, bc);
-                    if (Overlap(a, c, out _, out _) > -1e-3f)
+                    if (Overlap(a, c) > -1e-3f)
                         touching.TryAdd((a.gameObject, c.gameObject, trigger), (a, c));
                 }
             foreach (var pair in touching)
@@ -159,21 +160,20 @@ namespace UnityEngine
             contacts = touching;
         }
 
-        static float Overlap(Collider2D a, Collider2D c, out float dx, out float dy)
+        static float Overlap(Collider2D a, Collider2D c)
         {
             a.Bounds(out Vector2 amin, out Vector2 amax);
             c.Bounds(out Vector2 cmin, out Vector2 cmax);
-            dx = Math.Min(amax.x, cmax.x) - Math.Max(amin.x, cmin.x);
-            dy = Math.Min(amax.y, cmax.y) - Math.Max(amin.y, cmin.y);
-            return Math.Min(dx, dy);
+            return Math.Min(Math.Min(amax.x, cmax.x) - Math.Max(amin.x, cmin.x), Math.Min(amax.y, cmax.y) - Math.Max(amin.y, cmin.y));
         }
 
         // Pushes the dynamic side(s) out along the axis on which they came in, and stops their motion into the other.
         static void Separate(Collider2D a, Rigidbody2D ba, Collider2D c, Rigidbody2D bc)
         {
-            if (Overlap(a, c, out float dx, out float dy) <= 1e-3f) return; // touching, or a seam
             a.Bounds(out Vector2 amin, out Vector2 amax);
             c.Bounds(out Vector2 cmin, out Vector2 cmax);
+            float dx = Math.Min(amax.x, cmax.x) - Math.Max(amin.x, cmin.x), dy = Math.Min(amax.y, cmax.y) - Math.Max(amin.y, cmin.y);
+            if (Math.Min(dx, dy) <= 1e-3f) return; // touching, or a seam
             Vector2 back = Moved(bc) - Moved(ba);
             bool wasY = amin.y + back.y < cmax.y - 1e-3f && amax.y + back.y > cmin.y + 1e-3f;
             bool wasX = amin.x + back.x < cmax.x - 1e-3f && amax.x + back.x > cmin.x + 1e-3f;
