@@ -75,6 +75,7 @@ namespace Tests
             Run("wait 100");
             Assert.False(Player.isstop);
             Assert.Empty(Engine.objects.FindAll(o => o.name == "Knife"));
+            Assert.Single(AudioSource.played, "Gameover");
         }
 
         [Fact]

@@ -260,7 +260,7 @@ public class ControlPlayer : MonoBehaviour
 			this.DiePlayer();
 			UnityEngine.Object.Destroy(other.gameObject);
 		}
-		if (other.gameObject.tag == "doi" || other.gameObject.tag == "bullet")
+		if (other.gameObject.tag == "doi")
 		{
 			this.DiePlayer();
 		}
