@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 public class ControlPlayer : MonoBehaviour
@@ -10,7 +10,7 @@ public class ControlPlayer : MonoBehaviour
 		isidel
 	}
 
-	private ControlPlayer.Moving Control = ControlPlayer.Moving.isidel;
+	private Moving Control = Moving.isidel;
 
 	public static ControlPlayer instance;
 
@@ -63,13 +63,13 @@ public class ControlPlayer : MonoBehaviour
 		switch (index)
 		{
 		case 1:
-			this.Control = ControlPlayer.Moving.islerp;
+			this.Control = Moving.islerp;
 			break;
 		case 2:
-			this.Control = ControlPlayer.Moving.isright;
+			this.Control = Moving.isright;
 			break;
 		case 3:
-			this.Control = ControlPlayer.Moving.isidel;
+			this.Control = Moving.isidel;
 			this.isday = false;
 			this.anim.SetBool("isrun", false);
 			this.rb.velocity = new Vector2(0f, 0f);
@@ -90,7 +90,7 @@ public class ControlPlayer : MonoBehaviour
 
 	private void Start()
 	{
-		ControlPlayer.instance = this;
+		instance = this;
 		this.rb = base.GetComponent<Rigidbody2D>();
 		this.anim = base.transform.GetChild(0).gameObject.GetComponent<Animator>();
 		this.isstop = true;
@@ -116,12 +116,12 @@ public class ControlPlayer : MonoBehaviour
 			this.rb.gravityScale = 5f;
 		}
 		Vector3 direction = base.transform.TransformDirection(Vector2.right) * 0.5f;
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(this.point.position, direction, 0.5f);
+		RaycastHit2D hit = Physics2D.Raycast(this.point.position, direction, 0.5f);
 		Debug.DrawRay(this.point.position, direction, Color.red);
 		Vector3 direction2 = base.transform.TransformDirection(Vector2.right) * 0.05f;
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(this.point2.position, direction2, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
+		RaycastHit2D hitnen = Physics2D.Raycast(this.point2.position, direction2, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
 		Debug.DrawRay(this.point2.position, direction2, Color.red);
-		if (raycastHit2D2.collider)
+		if (hitnen.collider)
 		{
 			this.hitmove = false;
 		}
@@ -129,7 +129,7 @@ public class ControlPlayer : MonoBehaviour
 		{
 			this.hitmove = true;
 		}
-		if (raycastHit2D.collider)
+		if (hit.collider)
 		{
 			this.ischam = true;
 			this.isstopjubm = true;
@@ -190,13 +190,13 @@ public class ControlPlayer : MonoBehaviour
 			}
 			switch (this.Control)
 			{
-			case ControlPlayer.Moving.islerp:
+			case Moving.islerp:
 				this.isday = true;
 				this.anim.SetBool("isrun", true);
 				this.speed = -this.movespeed;
 				base.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 				break;
-			case ControlPlayer.Moving.isright:
+			case Moving.isright:
 				this.isday = true;
 				this.anim.SetBool("isrun", true);
 				this.speed = this.movespeed;
@@ -232,7 +232,7 @@ public class ControlPlayer : MonoBehaviour
 		{
 			this.Sobaothanh--;
 			SoundManager.instance.Anda.Play();
-			UnityEngine.Object.Destroy(coll.gameObject);
+			Destroy(coll.gameObject);
 		}
 		if (coll.gameObject.tag == "chong")
 		{
@@ -240,7 +240,7 @@ public class ControlPlayer : MonoBehaviour
 		}
 		if (coll.gameObject.tag == "emnemythadoi" || coll.gameObject.tag == "emnemyphidao" || coll.gameObject.tag == "emnemyxoay")
 		{
-			UnityEngine.Object.Destroy(coll.gameObject);
+			Destroy(coll.gameObject);
 			this.DiePlayer();
 		}
 	}
@@ -258,7 +258,7 @@ public class ControlPlayer : MonoBehaviour
 		if (this.ispower && !this.ishuc && other.gameObject.tag == "emnemy1")
 		{
 			this.DiePlayer();
-			UnityEngine.Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 		}
 		if (other.gameObject.tag == "doi")
 		{
@@ -266,21 +266,21 @@ public class ControlPlayer : MonoBehaviour
 		}
 		if (other.gameObject.tag == "bullet")
 		{
-			UnityEngine.Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 			this.DiePlayer();
 		}
 		if (other.gameObject.tag == "min")
 		{
 			this.min++;
-			UnityEngine.Object.Destroy(other.gameObject);
+			Destroy(other.gameObject);
 		}
 		if (other.gameObject.tag == "doorwin" && this.Sobaothanh <= 0)
 		{
-			if ((float)Soman.instance.Somanlv >= PlayerPrefs.GetFloat("tick"))
+			if (Soman.instance.Somanlv >= PlayerPrefs.GetFloat("tick"))
 			{
-				PlayerPrefs.SetFloat("tick", (float)Soman.instance.Somanlv);
+				PlayerPrefs.SetFloat("tick", Soman.instance.Somanlv);
 			}
-			if ((float)Soman.instance.Somanlv >= PlayerPrefs.GetFloat("levelsave"))
+			if (Soman.instance.Somanlv >= PlayerPrefs.GetFloat("levelsave"))
 			{
 				PlayerPrefs.SetFloat("levelsave", PlayerPrefs.GetFloat("levelsave") + 1f);
 			}
@@ -301,7 +301,7 @@ public class ControlPlayer : MonoBehaviour
 		}
 	}
 
-	private System.Collections.IEnumerator Delaywin()
+	private IEnumerator Delaywin()
 	{
 		Color nhapnhay = base.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color;
 		for (int i = 0; i < 10; i++)
@@ -313,7 +313,6 @@ public class ControlPlayer : MonoBehaviour
 		yield return new WaitForSeconds(1.3f);
 		base.gameObject.SetActive(false);
 		ManagerWPO.instance.WinGame();
-		yield break;
 	}
 
 	public void Datmin()
@@ -322,7 +321,7 @@ public class ControlPlayer : MonoBehaviour
 		if (this.min > 0)
 		{
 			this.min--;
-			UnityEngine.Object.Instantiate(this.Mingayno, base.transform.position, Quaternion.identity);
+			Instantiate(this.Mingayno, base.transform.position, Quaternion.identity);
 		}
 	}
 
@@ -348,11 +347,10 @@ public class ControlPlayer : MonoBehaviour
 		}
 	}
 
-	private System.Collections.IEnumerator Delayjumb()
+	private IEnumerator Delayjumb()
 	{
 		yield return new WaitForSeconds(0.4f);
 		this.canjumb = true;
-		yield break;
 	}
 
 	public void UpHuc()
@@ -361,7 +359,7 @@ public class ControlPlayer : MonoBehaviour
 		base.transform.GetChild(1).gameObject.SetActive(false);
 	}
 
-	private System.Collections.IEnumerator DelayBay()
+	private IEnumerator DelayBay()
 	{
 		yield return null;
 		this.rb.gravityScale = 0f;
@@ -370,14 +368,12 @@ public class ControlPlayer : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		this.rb.gravityScale = 5f;
 		this.isstop = true;
-		yield break;
 	}
 
-	private System.Collections.IEnumerator DelayBom()
+	private IEnumerator DelayBom()
 	{
 		yield return new WaitForSeconds(0.05f);
 		base.transform.GetChild(1).gameObject.SetActive(true);
-		yield break;
 	}
 
 	public void DiePlayer()
@@ -388,7 +384,7 @@ public class ControlPlayer : MonoBehaviour
 		base.StartCoroutine("DiePlayerGame");
 	}
 
-	private System.Collections.IEnumerator DiePlayerGame()
+	private IEnumerator DiePlayerGame()
 	{
 		this.isstop = false;
 		SoundManager.instance.mfxbackgroud.Stop();
@@ -417,7 +413,6 @@ public class ControlPlayer : MonoBehaviour
 		}
 		base.gameObject.SetActive(false);
 		ManagerWPO.instance.GameOver();
-		yield break;
 	}
 
 	private void Wrap()
@@ -444,11 +439,10 @@ public class ControlPlayer : MonoBehaviour
 		base.StartCoroutine("DelayNga");
 	}
 
-	private System.Collections.IEnumerator DelayNga()
+	private IEnumerator DelayNga()
 	{
 		yield return new WaitForSeconds(5f);
 		this.anim.SetBool("isnga", false);
 		this.isstop = true;
-		yield break;
 	}
 }
