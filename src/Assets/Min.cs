@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class Min : MonoBehaviour
@@ -18,9 +17,9 @@ public class Min : MonoBehaviour
 		if (other.gameObject.tag == "gachxi")
 		{
 			SoundManager.instance.Phagach.Play();
-			UnityEngine.Object.Destroy(other.gameObject);
-			GameObject BomGach = UnityEngine.Object.Instantiate(this.PrefabBomGachXi, other.gameObject.transform.position, Quaternion.identity) as GameObject;
-			UnityEngine.Object.Destroy(BomGach, 0.5f);
+			Destroy(other.gameObject);
+			GameObject BomGach = Instantiate(this.PrefabBomGachXi, other.gameObject.transform.position, Quaternion.identity);
+			Destroy(BomGach, 0.5f);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 public class Minsinhno : MonoBehaviour
@@ -25,7 +25,7 @@ public class Minsinhno : MonoBehaviour
 		}
 		else if (other.gameObject.tag == "gachroivo")
 		{
-			UnityEngine.Debug.Log("gachroivo");
+			Debug.Log("gachroivo");
 			base.StartCoroutine(this.Delaygachroivo(other.gameObject));
 		}
 		else
@@ -34,42 +34,39 @@ public class Minsinhno : MonoBehaviour
 		}
 	}
 
-	private System.Collections.IEnumerator Delay(GameObject obj)
+	private IEnumerator Delay(GameObject obj)
 	{
 		yield return new WaitForSeconds(1f);
 		SoundManager.instance.Phagach.Play();
 		base.gameObject.SetActive(false);
-		UnityEngine.Object.Destroy(obj.gameObject);
-		GameObject Nohieuung = UnityEngine.Object.Instantiate(this.No, obj.gameObject.transform.position, Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(Nohieuung, 0.5f);
-		GameObject BomGach = UnityEngine.Object.Instantiate(this.PrefabBomGachXi, obj.gameObject.transform.position, Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(BomGach, 0.5f);
-		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
+		Destroy(obj.gameObject);
+		GameObject Nohieuung = Instantiate(this.No, obj.gameObject.transform.position, Quaternion.identity);
+		Destroy(Nohieuung, 0.5f);
+		GameObject BomGach = Instantiate(this.PrefabBomGachXi, obj.gameObject.transform.position, Quaternion.identity);
+		Destroy(BomGach, 0.5f);
+		Destroy(base.gameObject);
 	}
 
-	private System.Collections.IEnumerator Delaygachroivo(GameObject obj)
+	private IEnumerator Delaygachroivo(GameObject obj)
 	{
 		yield return new WaitForSeconds(1f);
 		SoundManager.instance.Phagach.Play();
 		base.gameObject.SetActive(false);
-		UnityEngine.Object.Destroy(obj.gameObject);
-		GameObject Nohieuung = UnityEngine.Object.Instantiate(this.No, obj.gameObject.transform.position, Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(Nohieuung, 0.5f);
-		GameObject BomGach = UnityEngine.Object.Instantiate(this.PrefabGachroivo, obj.gameObject.transform.position, Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(BomGach, 0.5f);
-		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
+		Destroy(obj.gameObject);
+		GameObject Nohieuung = Instantiate(this.No, obj.gameObject.transform.position, Quaternion.identity);
+		Destroy(Nohieuung, 0.5f);
+		GameObject BomGach = Instantiate(this.PrefabGachroivo, obj.gameObject.transform.position, Quaternion.identity);
+		Destroy(BomGach, 0.5f);
+		Destroy(base.gameObject);
 	}
 
-	private System.Collections.IEnumerator Delaykovagi()
+	private IEnumerator Delaykovagi()
 	{
 		yield return new WaitForSeconds(1f);
 		SoundManager.instance.Phagach.Play();
 		base.gameObject.SetActive(false);
-		GameObject Nohieuung = UnityEngine.Object.Instantiate(this.No, new Vector2(base.transform.position.x, base.transform.position.y - 0.5f), Quaternion.identity) as GameObject;
-		UnityEngine.Object.Destroy(Nohieuung, 0.5f);
-		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
+		GameObject Nohieuung = Instantiate(this.No, new Vector2(base.transform.position.x, base.transform.position.y - 0.5f), Quaternion.identity);
+		Destroy(Nohieuung, 0.5f);
+		Destroy(base.gameObject);
 	}
 }
