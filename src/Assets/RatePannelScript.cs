@@ -6,7 +6,7 @@ public class RatePannelScript : MonoBehaviour
 
 	private void Start()
 	{
-		RatePannelScript.instance = this;
+		instance = this;
 	}
 
 	public void ButtonClicked(bool openRate)
@@ -26,15 +26,13 @@ public class RatePannelScript : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+				using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 				{
-					using (AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getApplicationContext", new object[0]))
+					using (AndroidJavaObject context = currentActivity.Call<AndroidJavaObject>("getApplicationContext"))
 					{
-						string text = androidJavaObject2.Call<string>("getPackageName", new object[0]);
-						string url = "market://details?id=" + text;
-						Application.OpenURL(url);
+						Application.OpenURL("market://details?id=" + context.Call<string>("getPackageName"));
 					}
 				}
 			}
