@@ -171,7 +171,7 @@ public class Emnemyphidao : MonoBehaviour
         StartCoroutine("Delay");
         if (Dandabay.Count <= 4)
         {
-            GameObject obj = Instantiate(bullet, point.position, point.rotation) as GameObject;
+            GameObject obj = Instantiate(bullet, point.position, point.rotation);
             Dandabay.Add(obj);
             obj.GetComponent<Rigidbody2D>().velocity = new Vector2(moveVelocity * 2, 0);
             obj.GetComponent<Transform>().localScale = new Vector3(transform.localScale.x, 1f, 1f);
