@@ -54,25 +54,25 @@ public class Datest : MonoBehaviour
             rb.velocity = new Vector2(rb.velocity.x, 0);
         }
         //phia trai vs phai
-        Vector3 fwdd = transform.TransformDirection(Vector2.left) * 0.05f;
-        RaycastHit2D gachtraiiii = Physics2D.Raycast(gachtrai.position, fwdd, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
-        Vector3 forwddd = transform.TransformDirection(Vector2.right) * 0.05f;
-        RaycastHit2D gachphaiiii = Physics2D.Raycast(gachphai.position, forwddd, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
-        Vector3 fwddd = transform.TransformDirection(Vector2.left) * 0.05f;
-        RaycastHit2D daquytraii = Physics2D.Raycast(daquytrai.position, fwddd, 0.05f, 1 << LayerMask.NameToLayer("Daquy"));
-        Vector3 forwdd = transform.TransformDirection(Vector2.right) * 0.05f;
-        RaycastHit2D daquyphaii = Physics2D.Raycast(daquyphai.position, forwdd, 0.05f, 1 << LayerMask.NameToLayer("Daquy"));
-        Vector3 fwd = transform.TransformDirection(Vector2.left) * 0.05f;
-        RaycastHit2D traiii = Physics2D.Raycast(traitriger.position, fwd, 0.05f, 1 << LayerMask.NameToLayer("Ground"));
-        Debug.DrawRay(traitriger.position, fwd, Color.red);
-        Vector3 forwhhd = transform.TransformDirection(Vector2.right) * 0.05f;
-        RaycastHit2D phaiiii = Physics2D.Raycast(phaitriger.position, forwhhd, 0.05f, 1 << LayerMask.NameToLayer("Ground"));
-        Debug.DrawRay(phaitriger.position, forwhhd, Color.red);
-        Vector3 fwdkj = transform.TransformDirection(Vector2.left) * 0.05f;
-        RaycastHit2D playerlertpp = Physics2D.Raycast(playerlerp.position, fwdkj, 0.05f, 1 << LayerMask.NameToLayer("player"));
-        Vector3 forwhggd = transform.TransformDirection(Vector2.right) * 0.05f;
-        RaycastHit2D playerriggg = Physics2D.Raycast(playerright.position, forwhggd, 0.05f, 1 << LayerMask.NameToLayer("player"));
-        if (traiii.collider || phaiiii.collider || daquytraii.collider || daquyphaii.collider || gachtraiiii.collider || gachphaiiii.collider)
+        Vector3 dirgachtrai = transform.TransformDirection(Vector2.left) * 0.05f;
+        RaycastHit2D hitgachtrai = Physics2D.Raycast(gachtrai.position, dirgachtrai, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
+        Vector3 dirgachphai = transform.TransformDirection(Vector2.right) * 0.05f;
+        RaycastHit2D hitgachphai = Physics2D.Raycast(gachphai.position, dirgachphai, 0.05f, 1 << LayerMask.NameToLayer("Nen"));
+        Vector3 dirdaquytrai = transform.TransformDirection(Vector2.left) * 0.05f;
+        RaycastHit2D hitdaquytrai = Physics2D.Raycast(daquytrai.position, dirdaquytrai, 0.05f, 1 << LayerMask.NameToLayer("Daquy"));
+        Vector3 dirdaquyphai = transform.TransformDirection(Vector2.right) * 0.05f;
+        RaycastHit2D hitdaquyphai = Physics2D.Raycast(daquyphai.position, dirdaquyphai, 0.05f, 1 << LayerMask.NameToLayer("Daquy"));
+        Vector3 dirtrai = transform.TransformDirection(Vector2.left) * 0.05f;
+        RaycastHit2D hittrai = Physics2D.Raycast(traitriger.position, dirtrai, 0.05f, 1 << LayerMask.NameToLayer("Ground"));
+        Debug.DrawRay(traitriger.position, dirtrai, Color.red);
+        Vector3 dirphai = transform.TransformDirection(Vector2.right) * 0.05f;
+        RaycastHit2D hitphai = Physics2D.Raycast(phaitriger.position, dirphai, 0.05f, 1 << LayerMask.NameToLayer("Ground"));
+        Debug.DrawRay(phaitriger.position, dirphai, Color.red);
+        Vector3 dirplayerlerp = transform.TransformDirection(Vector2.left) * 0.05f;
+        RaycastHit2D hitplayerlerp = Physics2D.Raycast(playerlerp.position, dirplayerlerp, 0.05f, 1 << LayerMask.NameToLayer("player"));
+        Vector3 dirplayerright = transform.TransformDirection(Vector2.right) * 0.05f;
+        RaycastHit2D hitplayerright = Physics2D.Raycast(playerright.position, dirplayerright, 0.05f, 1 << LayerMask.NameToLayer("player"));
+        if (hittrai.collider || hitphai.collider || hitdaquytrai.collider || hitdaquyphai.collider || hitgachtrai.collider || hitgachphai.collider)
         {
             cam = false;
             islientucsangphai = false;
@@ -82,7 +82,7 @@ public class Datest : MonoBehaviour
         {
             cam = true;
         }
-        if (playerlertpp.collider || playerriggg.collider)
+        if (hitplayerlerp.collider || hitplayerright.collider)
         {
             isstart = true;
         }
@@ -90,10 +90,10 @@ public class Datest : MonoBehaviour
         {
             isstart = false;
         }
-        Vector3 fwddd2 = transform.TransformDirection(Vector2.down) * 0.03f;
-        RaycastHit2D vachamphai = Physics2D.Raycast(pointphai.position, fwddd2, 0.03f, 1 << LayerMask.NameToLayer("Nen"));
-        Vector3 fwddd3 = transform.TransformDirection(Vector2.down) * 0.03f;
-        RaycastHit2D vachamtrai = Physics2D.Raycast(pointtrai.position, fwddd3, 0.03f, 1 << LayerMask.NameToLayer("Nen"));
+        Vector3 dirvachamphai = transform.TransformDirection(Vector2.down) * 0.03f;
+        RaycastHit2D vachamphai = Physics2D.Raycast(pointphai.position, dirvachamphai, 0.03f, 1 << LayerMask.NameToLayer("Nen"));
+        Vector3 dirvachamtrai = transform.TransformDirection(Vector2.down) * 0.03f;
+        RaycastHit2D vachamtrai = Physics2D.Raycast(pointtrai.position, dirvachamtrai, 0.03f, 1 << LayerMask.NameToLayer("Nen"));
         if (!trai)
         {
             if (!vachamtrai.collider)
